@@ -14,7 +14,7 @@ public static class Start
     {
         Console.OutputEncoding = Encoding.UTF8;
         GameObject canvas = new GameObject("Canvas_talk");
-        new GameObject("Root").transform.SetParent(canvas.transform);
+        new GameObject("Root").transform.SetParent(canvas.transform, false);
         GameManager.GetInstance();
 
         bool over = false;

@@ -245,7 +245,7 @@ public class BalanceController : MonoBehaviour
             .SetEase(Ease.OutCirc).OnKill(() =>
             {
                 isRotating = false;
-                returnBtn.SetActive(false);
+                returnBtn.SetActive(true);
             })
             ;
         transform.GetChild(0).GetChild(0).DOLocalRotate(new Vector3(0, 0, -10), 0.7f).SetEase(Ease.OutCirc);

@@ -25,8 +25,8 @@ public class PanelManager
     }
 
     /// <summary>
-    /// Closes the newest panel and shows again the one opened before it. isDestroy destroys the
-    /// newest rather than hiding it; isAnim asks for the panels' animation, which they do not have.
+    /// Closes (hides) the newest panel and shows again the one opened before it. Destroying the
+    /// panel and animating it, as the flags would ask, are not built: the game passes false, false.
     /// </summary>
     public void lastPanel(bool isDestroy, bool isAnim)
     {
@@ -38,14 +38,7 @@ public class PanelManager
         }
         GameObject newest = panels[panels.Count - 1];
         panels.RemoveAt(panels.Count - 1);
-        if (isDestroy)
-        {
-            Object.Destroy(newest);
-        }
-        else
-        {
-            newest.SetActive(false);
-        }
+        newest.SetActive(false);
         if (panels.Count > 0)
         {
             panels[panels.Count - 1].SetActive(true);

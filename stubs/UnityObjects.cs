@@ -379,11 +379,6 @@ namespace UnityEngine
             return found;
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -411,7 +406,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
+        public float width, height;
     }
 
     public class RectTransform : Transform
@@ -462,7 +457,7 @@ namespace UnityEngine
         /// <summary>
         /// Runs the action at the start of the next frame.
         /// </summary>
-        public static void NextFrame(Action action)
+        internal static void NextFrame(Action action)
         {
             context.Post(_ => action(), null);
         }

@@ -35,8 +35,6 @@ namespace UnityEngine
         {
             return MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
         }
-
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -68,8 +66,6 @@ namespace UnityEngine
         {
             return a + (b - a) * t;
         }
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Color

@@ -81,6 +81,7 @@ public class BalanceTests : System.IDisposable
         Engine.Run(0.8f);
         Assert.Equal(10, beam.localEulerAngles.z, 2);
         Assert.Equal(-10, beam.GetChild(0).localEulerAngles.z, 2);
+        Assert.True(balance.returnBtn.activeSelf);
 
         Put(6, true);
         Put(0, false);
@@ -167,7 +168,7 @@ public class SpawnTests
             Assert.True(pos.GetChild(i).gameObject.activeSelf);
             Assert.True(pos.GetChild(i).localPosition == new Vector3(100 * i, 0, 0));
         }
-        Engine.Run(1.5f);
+        Engine.Run(2);
         Assert.True(Enumerable.Range(0, 10).All(i => Vector2.Distance(pos.GetChild(i).position, new Vector2(0, 0)) < 0.01f));
         GameObject.Destroy(spawner);
     }

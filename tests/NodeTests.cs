@@ -152,10 +152,10 @@ public class NodeTests
             };
             controller.ChildControllers.Add(new NodeController.ChildController { Controller = child, CheckOnComplete = onComplete, CheckOnIncomplete = onIncomplete });
         }
-        controller.CheckCompletion().Wait();
+        Assert.True(controller.CheckCompletion().IsCompleted);
         Assert.Equal(new[] { "onIncomplete" }, completed);
         controller.NeedAllComplete = false;
-        controller.CheckCompletion().Wait();
+        Assert.True(controller.CheckCompletion().IsCompleted);
         Assert.Equal(new[] { "onIncomplete", "onComplete" }, completed);
         GameObject.Destroy(controller.gameObject);
     }

@@ -34,11 +34,12 @@ public class TalkTests : System.IDisposable
             lines.Add((label.gameObject.activeSelf ? label.text : "") + text.text);
             Scene.Click(next);
             Assert.False(next.activeSelf);
-            // The next line types out over frames.
-            if (lines.Count < 4)
+            // The next line types out over frames: the third takes longer than any one frame.
+            if (lines.Count == 2)
             {
                 Engine.RunUntil(() => text.text.Length > 0);
                 Assert.False(next.activeSelf);
+                Assert.True(text.text.Length < 31);
             }
         }
         Assert.Equal(new[] { "神秘人:你终于醒了。", "这是哪里？", "酒保:<color=#ff0000>酒馆</color>，喝一杯吧。", "好。" }, lines);

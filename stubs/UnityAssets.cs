@@ -83,10 +83,6 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (!(asset is GameObject))
-            {
-                asset.name = Path.GetFileName(path);
-            }
             return asset;
         }
     }

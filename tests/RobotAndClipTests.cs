@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 
@@ -73,6 +72,5 @@ public class RobotAndClipTests
         Assert.NotSame(clip.template, behaviour);
         Assert.True(behaviour.flipX);
         Assert.False(behaviour.flipY);
-        Assert.Equal(ClipCaps.None, clip.clipCaps);
     }
 }

@@ -21,7 +21,7 @@ public class ADInfo : ScriptableObject
     }
 
     /// <summary>
-    /// Unity Ads game ids. Unity_Ad_GameId below returns only the Android one.
+    /// Unity Ads game ids. Unity_Ad_GameId below returns the iOS one in an iOS build.
     /// </summary>
     [SerializeField] public string Unity_Ad_GameId_Android;
     [SerializeField] public string Unity_Ad_GameId_IOS;
@@ -71,7 +71,8 @@ public class ADInfo : ScriptableObject
 
 
     /// <summary>
-    /// Each getter returns the Android field on every platform.
+    /// The TT getters return the Android field on every platform; the Google ones and
+    /// Unity_Ad_GameId return the iOS field in an iOS build.
     /// </summary>
     public string TT_AppName
     {
@@ -134,7 +135,11 @@ public class ADInfo : ScriptableObject
     {
         get
         {
+#if UNITY_IOS
+            return GoogleAD_appId_IOS;
+#else
             return GoogleAD_appId_Android;
+#endif
         }
     }
 
@@ -142,7 +147,11 @@ public class ADInfo : ScriptableObject
     {
         get
         {
+#if UNITY_IOS
+            return GoogleAD_adUnitId_Banner_IOS;
+#else
             return GoogleAD_adUnitId_Banner_Android;
+#endif
         }
     }
 
@@ -150,7 +159,11 @@ public class ADInfo : ScriptableObject
     {
         get
         {
+#if UNITY_IOS
+            return GoogleAD_adUnitId_Interstitial_IOS;
+#else
             return GoogleAD_adUnitId_Interstitial_Android;
+#endif
         }
     }
 
@@ -158,7 +171,11 @@ public class ADInfo : ScriptableObject
     {
         get
         {
+#if UNITY_IOS
+            return GoogleAD_adUnitId_RewardVideo_IOS;
+#else
             return GoogleAD_adUnitId_RewardVideo_Android;
+#endif
         }
     }
 
@@ -170,7 +187,11 @@ public class ADInfo : ScriptableObject
 
         get
         {
+#if UNITY_IOS
+            return Unity_Ad_GameId_IOS;
+#else
             return Unity_Ad_GameId_Android;
+#endif
         }
     }
 }

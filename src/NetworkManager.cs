@@ -36,7 +36,12 @@ public class NetworkManager
         {
             try
             {
-                WWW www = await Task.Factory.StartNew(() => new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1"));
+                // Made on the calling (main) thread, and read only once the download is done.
+                WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+                while (!www.isDone)
+                {
+                    await Task.Yield();
+                }
                 // The first two characters of the fallback body are dropped and the rest is read
                 // as milliseconds since 1970. Any exception here gives MinValue.
                 string s = www.text.Substring(2);
@@ -52,6 +57,7 @@ public class NetworkManager
                 now = DateTime.MinValue;
             }
         }
+        webResponse.Close();
 
         return now;
     }

@@ -35,6 +35,8 @@ public class readMessagePanel_old : MonoBehaviour
 
     public float speed;
     private Tweener ter;
+    // The running step of the ">>>" blink, so it is started once and killed at destroy.
+    private Tweener blink;
     private bool isinit;
     void Awake()
     {
@@ -80,28 +82,31 @@ public class readMessagePanel_old : MonoBehaviour
     readMessagePanel_old.talkOverCallback callB;
     /// <summary>
     /// The callback is stored before init. taskIndex is not reset here, so lines start at zero only
-    /// on a fresh instance.
+    /// on a fresh instance. The blink starts on the first call only.
     /// </summary>
     public void showTalk(int talkID, readMessagePanel_old.talkOverCallback CB = null)
     {
         callB = CB;
         init();
         talkList = talkInfos.getTalkList(talkID);
-        showTextNext1();
+        if (blink == null)
+        {
+            showTextNext1();
+        }
 
         showAvatar();
     }
     /// <summary>
     /// This method and showTextNext1 restart each other from OnKill. The "&gt;&gt;&gt;" hint
-    /// therefore blinks in a 0.5 s loop that never ends by itself.
+    /// therefore blinks in a 0.5 s loop that never ends by itself; OnDestroy ends it.
     /// </summary>
     void showTextNext()
     {
-        nextText.DOText("", 0.5f).OnKill(showTextNext1);
+        blink = nextText.DOText("", 0.5f).OnKill(showTextNext1);
     }
     void showTextNext1()
     {
-        nextText.DOText(">>>", 0.5f).OnKill(showTextNext);
+        blink = nextText.DOText(">>>", 0.5f).OnKill(showTextNext);
     }
     void changeImage(Transform tr, string index)
     {
@@ -246,6 +251,10 @@ public class readMessagePanel_old : MonoBehaviour
     void OnDestroy()
     {
         instance = null;
+        if (blink != null)
+        {
+            blink.OnKill(null).Kill();
+        }
     }
     /// <summary>
     /// All buttons share this handler and are told apart by their transform.
@@ -305,13 +314,15 @@ public class readMessagePanel_old : MonoBehaviour
 
 
     /// <summary>
-    /// The callback runs before the destroy, so it can still use this panel.
+    /// The callback runs before the destroy, so it can still use this panel. It runs once, though
+    /// next on the last line and skip may each start a fade that ends here.
     /// </summary>
     public void close()
     {
         if (callB != null)
         {
             callB();
+            callB = null;
         }
         DestroyObject(this.gameObject);
     }

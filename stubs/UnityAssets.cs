@@ -197,6 +197,8 @@ namespace UnityEngine
             request = client.GetStringAsync(url);
         }
 
+        public bool isDone => request.IsCompleted;
+
         public string text => request.GetAwaiter().GetResult();
 
         public void Dispose()
